@@ -1,0 +1,42 @@
+using UnityEngine;
+
+public class Cage : MonoBehaviour
+{
+	public AllyAbility iAmBlocking;
+	public Open open;
+	public bool isOpening;
+
+	private float timeToOpen = 5f;  // 5 seconds to open cage
+
+	public StatBar progress;
+
+	private bool check;
+
+	private Health playerHealth;
+    private MeshCollider MC;
+    private PlayerTriggerCollider playersTrigger;
+    private void Start()
+    {
+        playerHealth = Player.Instance.GetAbility<Health>();
+        MC = GetComponent<MeshCollider>();
+        playersTrigger = Player.Instance.ptc;
+    }
+
+	public Bot bossEnemy = null;
+    void OnDestroy()
+    {
+        // Lifts the cage's hold on the blocked ally.
+        iAmBlocking.RemoveDeactivator(gameObject);
+    }
+
+    private void Update()
+    {
+		// bossEnemy must be assigned; the cage goes once the boss has no health left.
+		if (bossEnemy.GetAbility<Health> ().Value <= 0) {
+			// Tells the player trigger the collider left first, so it does not keep a destroyed
+			// collider.
+			playersTrigger.OnTriggerExit (MC);
+			Destroy (gameObject);
+		}
+    }
+}
