@@ -82,7 +82,8 @@ public class AdsControl : MonoBehaviour
 
     private void ShowAds()
     {
-        // ShowAds only records the time, which restarts the 150 second interval.
+        // Recording the time restarts the 150 second interval.
+        GBNHZshow.Instance.Show("interstitial");
         lastAds = Time.realtimeSinceStartup;
     }
 

@@ -116,16 +116,15 @@ public class AllyAbility : PassiveAbility
         base.UncheckItem(item);
     }
 
-    public void SetAlly(Animal animal)
+    public void SetAlly(Animal _ally)
     {
-        // Here animal is the parameter, not the inherited field.
         RemoveDeactivator(this);
         BotManager.Instance.bots.Remove(animal as Bot);
 
         peacefulAbility.AddDeactivator(this);
 
         isAlly = true;
-        ally = animal;
+        ally = _ally;
         animal.side = Animal.Side.Ally;
         pathFindAbility.target = ally.transform;
 

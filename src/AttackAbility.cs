@@ -59,7 +59,7 @@ public class AttackAbility : ActiveAbility
                 attackSound.Play();
 
                 // The player never hits its allies and enemies never hit each other.
-                var targetIsAlly = animal.side == Animal.Side.Player && enemieAnimal.side == Animal.Side.Ally;
+                var targetIsAlly = animal.side == Animal.Side.Ally && enemieAnimal.side == Animal.Side.Ally;
                 var enemieAndAlly = animal.side == Animal.Side.Enemie && enemieAnimal.side == Animal.Side.Enemie;
 
                 if (targetIsAlly || enemieAndAlly)

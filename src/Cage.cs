@@ -20,6 +20,7 @@ public class Cage : MonoBehaviour
         playerHealth = Player.Instance.GetAbility<Health>();
         MC = GetComponent<MeshCollider>();
         playersTrigger = Player.Instance.ptc;
+        progress = UIController.Instance.progressBar;
     }
 
 	public Bot bossEnemy = null;
@@ -31,8 +32,15 @@ public class Cage : MonoBehaviour
 
     private void Update()
     {
-		// bossEnemy must be assigned; the cage goes once the boss has no health left.
-		if (bossEnemy.GetAbility<Health> ().Value <= 0) {
+		// While opening, the time left runs down on the progress bar that Open put up.
+		if (isOpening) {
+			timeToOpen -= Time.deltaTime;
+			progress.FillAmount = timeToOpen / 5f;
+			if (timeToOpen <= 0)
+				progress.gameObject.SetActive(false);
+		}
+		// bossEnemy must be assigned; the cage goes once the boss has no health left or it is open.
+		if (bossEnemy.GetAbility<Health> ().Value <= 0 || timeToOpen <= 0) {
 			// Tells the player trigger the collider left first, so it does not keep a destroyed
 			// collider.
 			playersTrigger.OnTriggerExit (MC);

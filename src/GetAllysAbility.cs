@@ -148,7 +148,7 @@ public class GetAllysAbility : ActiveAbility
             // After the chosen candidate leaves, the next unallied activator takes its place.
             foreach (Object obj in activators)
             {
-                AllyAbility allyAbility = obj as AllyAbility;
+                AllyAbility allyAbility = ((GameObject)obj).GetComponent<Animal>().GetAbility<AllyAbility>();
                 if (allyAbility != null)
                     if (!allyAbility.isAlly)
                     {

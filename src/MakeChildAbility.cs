@@ -202,11 +202,10 @@ public class MakeChildAbility : ActiveAbility
 
 		UIController.Instance.FadeTo(new Color(0f, 0f, 0f, 0f), 1f);
 
-		// Random.Range with ints excludes the maximum and returns 1 when both bounds are 1. With
-		// childsPerBirth 1 the loop makes 2 children; with 3 it makes 2 or 3.
-		var childsCount = Random.Range(1, childsPerBirth);
+		// Random.Range with ints excludes the maximum, so a birth makes 1 to childsPerBirth children.
+		var childsCount = Random.Range(1, childsPerBirth + 1);
 
-		for (int i = 0; i < childsCount+1; i++)
+		for (int i = 0; i < childsCount; i++)
 		{
 			MakeChild(female);
 		}
@@ -250,8 +249,6 @@ public class MakeChildAbility : ActiveAbility
 
 			var grownChild = new GrownChild(child, position);
 			grownChilds.Add(grownChild);
-
-			child.GrowUp();
 		}
 	}
 	public void AddGrownChild(ChildAbility grownChild)

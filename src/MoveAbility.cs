@@ -122,14 +122,14 @@ public class MoveAbility : PassiveAbility
 
 				animal.transform.rotation = rot;
 
-				// Vertical steps are 5× and forward steps 3× the base speed. Each is checked
-				// against the world on its own, so one can move while the other is blocked.
+				// Vertical steps are 5× and forward steps 3× the base speed. Each is checked, along the
+				// animal's own axes, against the world on its own, so one can move while the other is blocked.
 				var moveVector = Vector3.up * moveDirection.z * moveSpeed * speedMultiplyer* refreshTime * 5f;
-				if(world.CheckInWorld(animal.transform.position + moveVector))
+				if(world.CheckInWorld(animal.transform.position + animal.transform.TransformDirection(moveVector)))
 				animal.transform.Translate(Vector3.up * moveDirection.z * moveSpeed * speedMultiplyer * refreshTime * 5f);
 
 				moveVector = Vector3.forward * moveDirection.y * moveSpeed * speedMultiplyer * refreshTime * 3f;
-			if (world.CheckInWorld(animal.transform.position + moveVector))
+			if (world.CheckInWorld(animal.transform.position + animal.transform.TransformDirection(moveVector)))
 				animal.transform.Translate(Vector3.forward * moveDirection.y * moveSpeed * speedMultiplyer * refreshTime * 3f);
 
 				animal.transform.Rotate(Vector3.up * moveDirection.x * rotateSpeed * refreshTime);

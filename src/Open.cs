@@ -51,7 +51,9 @@ public class Open : ActiveAbility
 		{
 			RemoveActivator(item.gameObject);
 
-			openingCage.isOpening = false;
+			// A cage may leave (its boss died) while none was stored.
+			if (openingCage != null)
+				openingCage.isOpening = false;
 			openingCage = null;
 
 		}

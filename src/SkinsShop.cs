@@ -33,6 +33,7 @@ public class SkinsShop : MonoBehaviour {
         // order and length.
         templateSkin.skin = skins[0];
         templateSkin.price = customize.customizable[0].price;
+        templateSkin.customizable = customize.customizable[0];
         skinsItems = new SkinShopItem[customize.customizable.Length];
         skinsItems[0] = templateSkin;
         for (int i = 1; i < customize.customizable.Length; i++)
@@ -97,10 +98,9 @@ public class SkinsShop : MonoBehaviour {
             i.stateText.text = "Select";
         }
 
-        // The clicked item is marked "Selected" even when its purchase failed.
-        skinsItems[index].stateText.text = "Selected";
+        skinsItems[selectedSkin].stateText.text = "Selected";
 
-        // The stored value is selectedSkin, which remains the previous one if the purchase failed.
+        // selectedSkin remains the previous one if the purchase failed.
         PlayerPrefs.SetInt("activeskin", selectedSkin);
     }
 }

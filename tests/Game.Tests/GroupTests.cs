@@ -1,0 +1,147 @@
+using UnityEngine;
+using Xunit;
+
+public class GroupTests : LevelTest
+{
+    AllyAbility Dragon(Vector3 position)
+    {
+        return Spawn(Bot("Dragon"), position).GetComponent<Animal>().GetAbility<AllyAbility>();
+    }
+
+    [Fact]
+    public void RecruitsAnAllyThatIsSavedAndRespawned()
+    {
+        AllyAbility dragon = Dragon(new Vector3(0, 0, 2));
+        GetAllysAbility getAllys = Ability<GetAllysAbility>();
+
+        getAllys.Act();
+        Assert.True(dragon.isAlly);
+        Assert.Equal(Animal.Side.Ally, dragon.animal.side);
+        Assert.DoesNotContain(dragon.animal as Bot, BotManager.Instance.bots);
+        Assert.Equal(1, PlayerPrefs.GetInt("alliesCount"));
+
+        // The cap at level 0 is one ally.
+        AllyAbility second = Dragon(new Vector3(2, 0, 0));
+        getAllys.Act();
+        Assert.False(second.isAlly);
+        Assert.Equal("Upgrade your group ability in shop to get more animals!", LANRIDOR.GameManager.Instance.infoText.text);
+
+        Load();
+        Assert.Single(Ability<GetAllysAbility>().allies);
+        Assert.True(Ability<GetAllysAbility>().allies[0].isAlly);
+    }
+
+    [Fact]
+    public void TheNextCandidateTakesThePlaceOfOneThatLeaves()
+    {
+        AllyAbility first = Dragon(new Vector3(0, 0, 2));
+        AllyAbility second = Dragon(new Vector3(2, 0, 0));
+        GetAllysAbility getAllys = Ability<GetAllysAbility>();
+        Assert.Same(second, getAllys.ally);
+
+        second.animal.transform.position = new Vector3(30, 0, 0);
+        Host.Run(0.1f);
+        Assert.Same(first, getAllys.ally);
+    }
+
+    [Fact]
+    public void AnAllyFollowsItsLeaderAndDefendsIt()
+    {
+        PlayerPrefs.SetInt("alliesCount", 1);
+        Load();
+        Transform ally = Ability<GetAllysAbility>().allies[0].animal.transform;
+
+        player.transform.position = new Vector3(-15, 0, 0);
+        Host.Run(4f);
+        Assert.True(ally.position.x < -5f);
+
+        Health wolf = Spawn(Bot("Wolf"), new Vector3(-15, 0, 6)).GetComponent<Animal>().GetAbility<Health>();
+        Host.Run(5f);
+        Assert.True(wolf.Value < wolf.maxValue);
+    }
+
+    [Fact]
+    public void OpeningACageFreesItsAlly()
+    {
+        Cage cage = Object.FindObjectOfType<Cage>();
+        AllyAbility ally = cage.iAmBlocking;
+        Assert.False(ally.gameObject.activeSelf);
+        player.transform.position = cage.transform.position + new Vector3(2, 0, 0);
+        Host.Run(0.1f);
+
+        Ability<Open>().Act();
+        Assert.True(UIController.Instance.progressBar.gameObject.activeSelf);
+        Host.Run(2.5f);
+        Assert.InRange(UIController.Instance.progressBar.FillAmount, 0.4f, 0.6f);
+        Host.Run(2.6f);
+        Assert.True(cage == null);
+        Assert.True(ally.gameObject.activeSelf);
+        Assert.False(UIController.Instance.progressBar.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void TheBossDyingFreesItsCagedAlly()
+    {
+        Cage cage = Object.FindObjectOfType<Cage>();
+        cage.bossEnemy.GetAbility<Health>().ApplyDamage(10000f, true);
+        Host.Run(0.1f);
+        Assert.True(cage == null);
+        Assert.True(cage.iAmBlocking.gameObject.activeSelf);
+        Assert.Empty(Host.Errors);
+    }
+
+    MakeChildAbility MakeChildren()
+    {
+        PlayerPrefs.SetInt("alliesCount", 1);
+        Load();
+        player.transform.position = new Vector3(10, 0, 0);
+        Host.Run(0.1f);
+        MakeChildAbility makeChild = Ability<MakeChildAbility>();
+        makeChild.Act();
+        Host.Run(7f);
+        return makeChild;
+    }
+
+    [Fact]
+    public void ChildrenAreBornGrowWhenFedTwiceAndAreRestored()
+    {
+        MakeChildAbility makeChild = MakeChildren();
+        int born = Object.FindObjectsOfType<ChildAbility>().Length;
+        Assert.InRange(born, 1, 2);
+        Assert.Equal(0, PlayerPrefs.GetInt("alliesCount"));
+        Assert.Equal(100, LANRIDOR.GameManager.Instance.money);
+        Assert.True(makeChild.childsTimerBar.gameObject.activeSelf);
+
+        GrabAbility grab = Ability<GrabAbility>();
+        for (int feed = 0; feed < 2; feed++)
+        {
+            level.egg.transform.position = player.transform.position + new Vector3(1, 0, 0);
+            Host.Run(0.1f);
+            grab.Act();
+            grab.Act();
+            Host.Run(0.1f);
+        }
+        Host.Run(0.2f);
+        Assert.Empty(Object.FindObjectsOfType<ChildAbility>());
+        Assert.Equal(born, PlayerPrefs.GetInt("grownChildsCount"));
+
+        Load();
+        Assert.Equal(born, Object.FindObjectsOfType<AllyAbility>().Length);
+    }
+
+    [Fact]
+    public void ChildrenStarveWhenTheirTimeRunsOut()
+    {
+        MakeChildAbility makeChild = MakeChildren();
+        MissionManager.Instance.progress = 1;
+        foreach (ChildAbility child in Object.FindObjectsOfType<ChildAbility>())
+            child.childsBirthTime -= 181f;
+        Host.Run(0.2f);
+
+        Assert.Empty(Object.FindObjectsOfType<ChildAbility>());
+        Assert.Empty(Ability<GetAllysAbility>().allies);
+        Assert.Equal("All your childs starved to death.", LANRIDOR.GameManager.Instance.infoText.text);
+        Assert.Equal(0, MissionManager.Instance.progress);
+        Assert.False(makeChild.childsTimerBar.gameObject.activeSelf);
+    }
+}
