@@ -8,13 +8,6 @@ namespace UnityEngine;
 public enum RigidbodyConstraints
 {
     None = 0,
-    FreezePositionX = 2,
-    FreezePositionY = 4,
-    FreezePositionZ = 8,
-    FreezeRotationX = 16,
-    FreezeRotationY = 32,
-    FreezeRotationZ = 64,
-    FreezePosition = 14,
     FreezeRotation = 112,
     FreezeAll = 126
 }
@@ -24,7 +17,6 @@ public class Rigidbody : Component
     public bool isKinematic;
     public bool useGravity = true;
     public float mass = 1f;
-    public Vector3 velocity;
     public RigidbodyConstraints constraints;
 }
 
@@ -178,28 +170,19 @@ public class Animator : Behaviour
     public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && v is bool b && b;
     public void SetFloat(string name, float value) => parameters[name] = value;
     public float GetFloat(string name) => parameters.TryGetValue(name, out var v) && v is float f ? f : 0f;
-    public void SetInteger(string name, int value) => parameters[name] = value;
-    public int GetInteger(string name) => parameters.TryGetValue(name, out var v) && v is int i ? i : 0;
 
     public void SetTrigger(string name)
     {
         triggers.Add(name);
         parameters[name] = true;
     }
-
-    public void ResetTrigger(string name) => parameters[name] = false;
 }
 
 public class AudioSource : Behaviour
 {
-    [NonSerialized] public int playCount;
     public bool isPlaying { get; private set; }
 
-    public void Play()
-    {
-        playCount++;
-        isPlaying = true;
-    }
+    public void Play() => isPlaying = true;
 
     public void Stop() => isPlaying = false;
 }

@@ -13,10 +13,6 @@ public sealed class GameObject : Object
     internal bool keepOnLoad;
     Transform m_Transform;
 
-    public GameObject() : this("GameObject", false)
-    {
-    }
-
     // With typeof(RectTransform) among the types, the object gets a RectTransform for its transform.
     public GameObject(string name, params Type[] components) : this(name, Array.IndexOf(components, typeof(RectTransform)) >= 0)
     {
@@ -111,16 +107,6 @@ public sealed class GameObject : Object
     }
 
     public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
-
-    public T[] GetComponents<T>()
-    {
-        var list = new List<T>();
-        foreach (var c in components)
-        {
-            if (c is T t) list.Add(t);
-        }
-        return list.ToArray();
-    }
 
     // Self, then the children depth-first; inactive objects only when asked.
     public T GetComponentInChildren<T>(bool includeInactive = false)

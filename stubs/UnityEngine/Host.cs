@@ -95,13 +95,11 @@ public static class Host
     {
         Time.frameCount++;
         Time.realtime += frame;
-        Time.unscaledDeltaTime = frame;
         Time.deltaTime = frame * Time.timeScale;
         Time.now += Time.deltaTime;
         RunStarts();
         if (Time.timeScale > 0)
         {
-            Time.fixedDeltaTime = Time.deltaTime;
             Tick("FixedUpdate");
             Physics.Step();
         }

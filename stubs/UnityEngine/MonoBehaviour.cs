@@ -25,12 +25,9 @@ public class Component : Object
     }
 
     public bool CompareTag(string t) => go.tag == t;
-    public Component GetComponent(Type type) => go.GetComponent(type);
     public T GetComponent<T>() => go.GetComponent<T>();
-    public T[] GetComponents<T>() => go.GetComponents<T>();
     public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
     public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
-    public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
 }
 
 public class Behaviour : Component
@@ -47,8 +44,6 @@ public class Behaviour : Component
             if (this is MonoBehaviour mb && !destroyed) Host.Refresh(mb);
         }
     }
-
-    public bool isActiveAndEnabled => m_Enabled && go != null && go.activeInHierarchy;
 }
 
 public class MonoBehaviour : Behaviour
@@ -87,17 +82,13 @@ public class MonoBehaviour : Behaviour
     }
 }
 
-public class YieldInstruction
-{
-}
-
-public sealed class WaitForSeconds : YieldInstruction
+public sealed class WaitForSeconds
 {
     internal readonly float seconds;
     public WaitForSeconds(float seconds) => this.seconds = seconds;
 }
 
-public sealed class Coroutine : YieldInstruction
+public sealed class Coroutine
 {
     internal readonly MonoBehaviour owner;
     internal readonly IEnumerator routine;

@@ -36,8 +36,6 @@ public class Object
     public override int GetHashCode() => RuntimeHelpers.GetHashCode(this);
     public override string ToString() => name + " (" + GetType().FullName + ")";
 
-    public static Object Instantiate(Object original) => Cloner.Instantiate(original, null, null);
-
     public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) =>
         Cloner.Instantiate(original, position, rotation);
 
@@ -48,7 +46,6 @@ public class Object
 
     public static void Destroy(Object obj) => Host.Destroy(obj, 0f);
     public static void Destroy(Object obj, float t) => Host.Destroy(obj, t);
-    public static void DestroyImmediate(Object obj) => Host.DestroyNow(obj);
 
     public static void DontDestroyOnLoad(Object target)
     {

@@ -19,9 +19,7 @@ public struct Ray
 public struct RaycastHit
 {
     public Collider collider { get; internal set; }
-    public Vector3 point { get; internal set; }
     public float distance { get; internal set; }
-    public Transform transform => collider?.transform;
 }
 
 public struct LayerMask
@@ -32,18 +30,6 @@ public struct LayerMask
 
     // Answered from Host.LayerNames.
     public static int NameToLayer(string name) => string.IsNullOrEmpty(name) ? -1 : Array.IndexOf(Host.LayerNames, name);
-    public static string LayerToName(int layer) => layer >= 0 && layer < Host.LayerNames.Length ? Host.LayerNames[layer] ?? "" : "";
-
-    public static int GetMask(params string[] names)
-    {
-        int mask = 0;
-        foreach (var n in names)
-        {
-            int l = NameToLayer(n);
-            if (l >= 0) mask |= 1 << l;
-        }
-        return mask;
-    }
 }
 
 // A collider's world shape: a sphere, or an axis-aligned box.
@@ -180,7 +166,7 @@ public static class Physics
             float t = RayShape(origin, d, s);
             if (t < 0 || t > maxDistance || found && t >= hitInfo.distance) continue;
             found = true;
-            hitInfo = new RaycastHit { collider = s.c, distance = t, point = origin + d * t };
+            hitInfo = new RaycastHit { collider = s.c, distance = t };
         }
         return found;
     }
@@ -236,7 +222,7 @@ public static class Physics
                 else a = m;
             }
             if (s.Distance(origin) <= radius) b = 0;
-            hits.Add(new RaycastHit { collider = s.c, distance = b, point = s.Closest(origin + d * b) });
+            hits.Add(new RaycastHit { collider = s.c, distance = b });
         }
         return hits.ToArray();
     }

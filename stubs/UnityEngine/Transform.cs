@@ -6,7 +6,6 @@ namespace UnityEngine;
 
 public enum Space
 {
-    World,
     Self
 }
 
@@ -22,12 +21,6 @@ public class Transform : Component
     [field: SerializeField] public Vector3 localPosition { get; set; }
     [field: SerializeField] public Quaternion localRotation { get; set; } = Quaternion.identity;
     [field: SerializeField] public Vector3 localScale { get; set; } = Vector3.one;
-
-    public Vector3 localEulerAngles
-    {
-        get { return localRotation.eulerAngles; }
-        set { localRotation = Quaternion.Euler(value); }
-    }
 
     public Vector3 position
     {
@@ -49,15 +42,6 @@ public class Transform : Component
 
     public Vector3 lossyScale => parentField is null ? localScale : Vector3.Scale(parentField.lossyScale, localScale);
 
-    public Vector3 forward
-    {
-        get { return rotation * Vector3.forward; }
-        set { rotation = Quaternion.LookRotation(value); }
-    }
-
-    public Vector3 right => rotation * Vector3.right;
-    public Vector3 up => rotation * Vector3.up;
-
     public Transform parent
     {
         get { return parentField; }
@@ -73,9 +57,6 @@ public class Transform : Component
             return t;
         }
     }
-
-    public int childCount => children.Count;
-    public Transform GetChild(int index) => children[index];
 
     public Transform Find(string path)
     {
@@ -96,8 +77,6 @@ public class Transform : Component
         }
         return false;
     }
-
-    public void SetParent(Transform p) => SetParent(p, true);
 
     public void SetParent(Transform p, bool worldPositionStays)
     {
@@ -160,8 +139,6 @@ public class Transform : Component
         if (space == Space.Self) localRotation = localRotation * Quaternion.Euler(eulers);
         else rotation = Quaternion.Euler(eulers) * rotation;
     }
-
-    public void LookAt(Transform target) => LookAt(target.position);
 
     public void LookAt(Vector3 target)
     {

@@ -33,5 +33,4 @@ public class Button : Behaviour
 
 public class Outline : Behaviour
 {
-    public Color effectColor = new Color(0, 0, 0, 0.5f);
 }

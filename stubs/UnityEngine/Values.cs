@@ -28,8 +28,6 @@ public static class Time
 
     public static float time => (float)now;
     public static float deltaTime { get; internal set; }
-    public static float unscaledDeltaTime { get; internal set; }
-    public static float fixedDeltaTime { get; set; } = 0.02f;
     public static float realtimeSinceStartup => (float)realtime;
     public static float timeScale { get; set; } = 1f;
     public static int frameCount { get; internal set; }
@@ -39,8 +37,6 @@ public static class Time
         now = 0;
         realtime = 0;
         deltaTime = 0;
-        unscaledDeltaTime = 0;
-        fixedDeltaTime = 0.02f;
         timeScale = 1f;
         frameCount = 0;
     }
@@ -53,33 +49,19 @@ public static class PlayerPrefs
 
     public static int GetInt(string key, int defaultValue = 0) =>
         values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-    public static float GetFloat(string key, float defaultValue = 0f) =>
-        values.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
     public static string GetString(string key, string defaultValue = "") =>
         values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
     public static void SetInt(string key, int value) => values[key] = value;
-    public static void SetFloat(string key, float value) => values[key] = value;
     public static void SetString(string key, string value) => values[key] = value ?? "";
-    public static bool HasKey(string key) => values.ContainsKey(key);
-    public static void DeleteKey(string key) => values.Remove(key);
     public static void DeleteAll() => values.Clear();
-
-    public static void Save()
-    {
-    }
 }
 
 public static class Debug
 {
     public static void Log(object message) => Console.Out.WriteLine(message);
-    public static void LogWarning(object message) => Console.Out.WriteLine("Warning: " + message);
     public static void LogError(object message) => Console.Out.WriteLine("Error: " + message);
 
     public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0f, bool depthTest = true)
-    {
-    }
-
-    public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0f, bool depthTest = true)
     {
     }
 }
@@ -102,10 +84,7 @@ public sealed class HideInInspector : Attribute
 [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
 public class HeaderAttribute : Attribute
 {
-    public readonly string header;
-
     public HeaderAttribute(string header)
     {
-        this.header = header;
     }
 }

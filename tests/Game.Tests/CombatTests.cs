@@ -18,6 +18,8 @@ public class CombatTests : LevelTest
         Assert.Equal(ally.maxValue, ally.Value);
         Assert.Equal(95f, Ability<Endurance>().Value);
         Assert.Equal(0.3f, Ability<MoveAbility>().delay, 3);
+        Assert.Contains("attack", player.animator.triggers);
+        Assert.True(attack.attackSound.isPlaying);
         Assert.True(attack.enemyHealthBar.gameObject.activeSelf);
         Assert.Equal(0.75f, attack.enemyHealthBar.FillAmount, 3);
         Host.Run(3.5f);

@@ -10,6 +10,7 @@ public class MovementTests : LevelTest
         move.moveDirection = new Vector3(0, 1, 0);
         Host.Run(1f);
         Assert.InRange(player.transform.position.z, 4f, 6f);
+        Assert.Equal(1f, player.animator.GetFloat("moveForward"));
 
         move.moveDirection = new Vector3(1, 0, 0);
         Host.Run(1f);
@@ -46,6 +47,11 @@ public class MovementTests : LevelTest
         Assert.True(player.rb.isKinematic && !player.rb.useGravity);
         Assert.True(ally.isKinematic);
         Assert.True(fly.landButton.gameObject.activeSelf);
+
+        // More than 10 units over the ground, the land button hides.
+        player.transform.position = new Vector3(0, 15, 0);
+        Host.Run(0.6f);
+        Assert.False(fly.landButton.gameObject.activeSelf);
 
         fly.Land();
         Host.Run(0.5f);

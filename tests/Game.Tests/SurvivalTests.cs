@@ -58,6 +58,28 @@ public class SurvivalTests : LevelTest
     }
 
     [Fact]
+    public void ADeactivatorHoldsAnAbilityOffWhateverActivatesIt()
+    {
+        GoTo(new Vector3(0, 0, 10));
+        EatAbility eat = Ability<EatAbility>();
+        Satiety satiety = Ability<Satiety>();
+        Assert.True(eat.gameObject.activeSelf);
+
+        eat.AddDeactivator(level.home);
+        satiety.AddDeactivator(level.home);
+        float value = satiety.Value;
+        Host.Run(2f);
+        Assert.False(eat.gameObject.activeSelf);
+        Assert.Equal(value, satiety.Value);
+
+        eat.RemoveDeactivator(level.home);
+        satiety.RemoveDeactivator(level.home);
+        Host.Run(1.1f);
+        Assert.True(eat.gameObject.activeSelf);
+        Assert.True(satiety.Value < value);
+    }
+
+    [Fact]
     public void GrabCarriesAndDrops()
     {
         GoTo(new Vector3(-12, 0, -10));
