@@ -82,8 +82,8 @@ public class AdsControl : MonoBehaviour
 
     private void ShowAds()
     {
-        // Recording the time restarts the 150 second interval.
         GBNHZshow.Instance.Show("interstitial");
+        // Recording the time restarts the 150 second interval.
         lastAds = Time.realtimeSinceStartup;
     }
 
