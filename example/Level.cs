@@ -158,8 +158,7 @@ public class Level
 
         Lander lander = Ability<Lander>(root);
         lander.refreshTime = 1f;
-        lander.gameObject.AddComponent<SphereCollider>().isTrigger = true;
-        lander.GetComponent<SphereCollider>().radius = 0.3f;
+        Sphere(lander.gameObject, 0.3f, true);
 
         CustomizeAbillity customize = Ability<CustomizeAbillity>(root);
         customize.startModel = model;
