@@ -359,6 +359,7 @@ public class Level
     {
         AllyAbility ally = Ability<AllyAbility>(bot);
         ally.triggerCollider = bot.GetComponentInChildren<PlayerTriggerCollider>();
+        ally.triggerCollider.tag = bot.tag;
         ally.allyDefenseRadius = 10f;
         ally.allyDefenseMask = 1 << AnimalLayer;
         ally.refreshTime = 0.5f;

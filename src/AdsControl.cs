@@ -89,9 +89,9 @@ public class AdsControl : MonoBehaviour
 
     public void Update()
     {
-        // Triggers once at least 150 s have passed since the last ad and 10 s since the player
-        // last took damage.
-        if (lastAds + 150f < Time.realtimeSinceStartup && playerHealth.lastDamage + 10 < Time.realtimeSinceStartup)
+        // Triggers once at least 150 s of real time have passed since the last ad and 10 s of game
+        // time since the player last took damage.
+        if (lastAds + 150f < Time.realtimeSinceStartup && playerHealth.lastDamage + 10 < Time.time)
         {
             ShowAds();
         }

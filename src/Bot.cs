@@ -82,10 +82,10 @@ public class Bot : Animal
     {
         base.Update();
         Vector3 direction;
-        // A guardian that is not chasing the player takes its own position as the direction.
+        // A guardian that is not chasing the player stands still.
         if (isGuardian && agressiveAbility.pathFinder.target != agressiveAbility.player)
         {
-            direction = transform.position;
+            direction = Vector3.zero;
         }
         else if (GetComponent<Rigidbody>().isKinematic && GetAbility<AllyAbility>() && GetAbility<AllyAbility>().isAlly)
         {

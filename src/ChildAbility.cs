@@ -99,8 +99,9 @@ public class ChildAbility : PassiveAbility
 	protected override void OnDestroy ()
 	{
 		base.OnDestroy ();
-		// The count is lowered and saved only when destroyed while inactive with health exactly 0.
-		if (!gameObject.activeInHierarchy && healthAbility.Value == 0f) {
+		// The count is lowered and saved only for a counted (allied) child destroyed while inactive
+		// with health exactly 0.
+		if (!gameObject.activeInHierarchy && healthAbility.Value == 0f && allyAbility.isAlly) {
 			parent.childsCount--;
     		PlayerPrefs.SetInt("childsCount", parent.childsCount);
     	} 
@@ -131,6 +132,7 @@ public class ChildAbility : PassiveAbility
             Destroy(parentFemale.gameObject, 0.1f);
         }
 
+		Player.Instance.ptc.OnTriggerExit(animal.GetComponent<CapsuleCollider>());
 		Destroy (animal.gameObject);
 	}
 

@@ -154,6 +154,7 @@ public class FlyAbility : ActiveAbility
         if (playerAbility)
         {
             moveAbility.fly.Stop();
+            attackAbility.RemoveDeactivator(GetAbility<JumpAbility>());
         }
 
         if (rb != null)

@@ -137,10 +137,13 @@ public class Health : StatAbility {
        
         Transform t = this.animal.transform.Find("questMark");
         if ((bool)t) Destroy(t.gameObject);
-        // Exit then enter again, so the player's trigger collider takes the body in again with its
-        // new tag and layer.
-        ptc.OnTriggerExit(animalCollider);
-        ptc.OnTriggerEnter(animalCollider);
+        // A body inside the player's trigger collider exits and enters again, so it is taken in
+        // again with its new tag and layer.
+        if (ptc.collidedObjects.Contains(animalCollider.gameObject))
+        {
+            ptc.OnTriggerExit(animalCollider);
+            ptc.OnTriggerEnter(animalCollider);
+        }
         if (playerAbility)
         {
             // The player's own death ends the game.

@@ -36,7 +36,7 @@ public class JumpAbility : ActiveAbility
 		animal.transform.position = new Vector3 (animal.transform.position.x, animal.transform.position.y + 2, animal.transform.position.z);
 
 		// Kinematic with gravity off after a 2-unit lift, the same airborne state FlyAbility uses.
-		// Attacking is blocked meanwhile.
+		// Attacking is blocked until FlyAbility.Land.
 		rb.isKinematic = true;
 		rb.useGravity = false;
 

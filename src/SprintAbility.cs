@@ -55,9 +55,8 @@ public class SprintAbility : PassiveAbility
 
 		if (active)
 		{
-            // The duration counts down by Time.deltaTime, while the endurance drain scales with
-            // refreshTime.
-            activeTime -= Time.deltaTime;
+            // The duration counts down by refreshTime, as the endurance drain does.
+            activeTime -= refreshTime;
 
 		    if (activeTime < 0f)
 		    {

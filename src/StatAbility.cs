@@ -34,6 +34,14 @@ public class StatAbility : PassiveAbility
 		}
 	}
 
+	protected override void Awake()
+	{
+		base.Awake();
+
+		// Full from the moment it wakes, before OnEnable and Start read it.
+		value = maxValue;
+	}
+
 	protected override void Start()
 	{
 		base.Start();

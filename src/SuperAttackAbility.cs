@@ -43,9 +43,11 @@ public class SuperAttackAbility : ActiveAbility {
             superAttackSound.Play();
             animal.animator.SetTrigger("attack");
 
-            for (int i = 0; i < triggerCollider.collidedObjects.Count; i++)
+            // A kill changes the trigger's list, so its objects are taken beforehand.
+            GameObject[] inRange = triggerCollider.collidedObjects.ToArray();
+            for (int i = 0; i < inRange.Length; i++)
             {
-                GameObject o = triggerCollider.collidedObjects[i];
+                GameObject o = inRange[i];
                 if (o == null) {
                     return;
                 }

@@ -29,8 +29,10 @@ public class CombatTests : LevelTest
     [Fact]
     public void SuperAttackHurtsEveryEnemyInRangeAndCoolsDown()
     {
+        // The rabbit walks in: its trigger meets the player's before its body does.
+        Health rabbit = Spawn(Bot("Rabbit"), new Vector3(5, 0, 0)).GetComponent<Animal>().GetAbility<Health>();
+        rabbit.animal.transform.position = new Vector3(2, 0, 0);
         Health wolf = Spawn(Bot("Wolf"), new Vector3(0, 0, 2)).GetComponent<Animal>().GetAbility<Health>();
-        Health rabbit = Spawn(Bot("Rabbit"), new Vector3(2, 0, 0)).GetComponent<Animal>().GetAbility<Health>();
         SuperAttackAbility superAttack = Ability<SuperAttackAbility>();
 
         superAttack.Act();
@@ -86,6 +88,8 @@ public class CombatTests : LevelTest
     {
         GameObject rabbit = Spawn(Bot("Rabbit"), new Vector3(0, 0, 2));
         Health health = rabbit.GetComponent<Animal>().GetAbility<Health>();
+        Assert.DoesNotContain("die", rabbit.GetComponent<Animator>().triggers);
+        Assert.DoesNotContain("die", player.animator.triggers);
 
         Assert.True(health.ApplyDamage(25f, true));
         Assert.True(rabbit.GetComponent<Animator>().GetBool("dead"));
@@ -97,6 +101,10 @@ public class CombatTests : LevelTest
         // A dead animal takes no more hits and gives no more experience.
         Assert.False(health.ApplyDamage(25f, true));
         Assert.Equal(10f, Ability<Experience>().Value);
+
+        GameObject far = Spawn(Bot("Wolf"), new Vector3(30, 0, 0));
+        far.GetComponent<Animal>().GetAbility<Health>().ApplyDamage(100f, true);
+        Assert.DoesNotContain(far, player.ptc.collidedObjects);
     }
 
     [Fact]

@@ -113,7 +113,7 @@ public class GroupTests : LevelTest
         Assert.True(makeChild.childsTimerBar.gameObject.activeSelf);
 
         GrabAbility grab = Ability<GrabAbility>();
-        for (int feed = 0; feed < 2; feed++)
+        for (int feed = 0; feed < 3; feed++)
         {
             level.egg.transform.position = player.transform.position + new Vector3(1, 0, 0);
             Host.Run(0.1f);
@@ -121,6 +121,8 @@ public class GroupTests : LevelTest
             grab.Act();
             Host.Run(0.1f);
         }
+        // Once grown, the third drop is no feeding.
+        Assert.True(level.egg.transform.position.y > -1f);
         Host.Run(0.2f);
         Assert.Empty(Object.FindObjectsOfType<ChildAbility>());
         Assert.Equal(born, PlayerPrefs.GetInt("grownChildsCount"));
@@ -134,9 +136,14 @@ public class GroupTests : LevelTest
     {
         MakeChildAbility makeChild = MakeChildren();
         MissionManager.Instance.progress = 1;
-        foreach (ChildAbility child in Object.FindObjectsOfType<ChildAbility>())
+        ChildAbility[] children = Object.FindObjectsOfType<ChildAbility>();
+        foreach (ChildAbility child in children)
             child.childsBirthTime -= 181f;
         Host.Run(0.2f);
+        foreach (ChildAbility child in children)
+            Ability<EatAbility>().InstantEat(child.animal.gameObject);
+        Host.Run(1.1f);
+        Assert.Equal(0, PlayerPrefs.GetInt("childsCount"));
 
         Assert.Empty(Object.FindObjectsOfType<ChildAbility>());
         Assert.Empty(Ability<GetAllysAbility>().allies);

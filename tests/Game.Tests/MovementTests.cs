@@ -43,7 +43,10 @@ public class MovementTests : LevelTest
         FlyAbility fly = Ability<FlyAbility>();
 
         fly.Act();
-        Host.Run(0.6f);
+        // The ally flies up from afar: its trigger touching the player's Lander ends no flight.
+        ally.transform.position = new Vector3(8, 0, 0);
+        Host.Run(6f);
+        Assert.True(Vector3.Distance(ally.transform.position, player.transform.position) < 2.8f);
         Assert.True(player.rb.isKinematic && !player.rb.useGravity);
         Assert.True(ally.isKinematic);
         Assert.True(fly.landButton.gameObject.activeSelf);
@@ -79,6 +82,11 @@ public class MovementTests : LevelTest
         Assert.Equal(2f, player.transform.position.y, 2);
         Assert.Equal(90f, Ability<Endurance>().Value, 0);
         Assert.False(Ability<AttackAbility>().gameObject.activeSelf);
+
+        Ability<MoveAbility>().moveDirection = new Vector3(0, 0, -1);
+        Host.Run(1f);
+        Assert.False(player.rb.isKinematic);
+        Assert.True(Ability<AttackAbility>().gameObject.activeSelf);
     }
 
     [Fact]
@@ -93,7 +101,11 @@ public class MovementTests : LevelTest
         Host.Run(2f);
         Assert.True(sprint.active);
         Assert.True(Ability<Endurance>().Value < 90f);
+        Host.Run(3.2f);
+        Assert.False(sprint.active);
+        Assert.Equal(1f, move.speedMultiplyer);
 
+        sprint.Enable();
         Ability<FlyAbility>().Land();
         Host.Run(0.1f);
         Assert.False(sprint.active);

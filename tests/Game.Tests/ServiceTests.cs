@@ -47,8 +47,16 @@ public class ServiceTests : LevelTest
         Host.Run(0.2f);
         Assert.Equal(before + 1, Shown("interval"));
 
+        // Game time stands still, as in sleep, while real time runs on.
         int interstitial = Shown("interstitial");
-        Host.Run(140f);
+        Time.timeScale = 0f;
+        Host.Run(20f);
+        Time.timeScale = 1f;
+        Host.Run(115f);
+        Ability<Health>().ApplyDamage(1f, false);
+        Host.Run(5f);
+        Assert.Equal(interstitial, Shown("interstitial"));
+        Host.Run(6f);
         Assert.Equal(interstitial + 1, Shown("interstitial"));
     }
 

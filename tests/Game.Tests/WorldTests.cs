@@ -70,13 +70,20 @@ public class WorldTests : LevelTest
     [Fact]
     public void GuardiansStayAtTheirPost()
     {
-        Cage cage = Object.FindObjectOfType<Cage>();
-        player.transform.position = cage.transform.position * (50f / 80f);
-        Host.Run(0.5f);
-        Bot boss = cage.bossEnemy;
-        Assert.True(boss.gameObject.activeSelf);
-        Vector3 post = boss.transform.position;
-        Host.Run(5f);
-        Assert.True(Vector3.Distance(post, boss.transform.position) < 3f);
+        foreach (Cage cage in Object.FindObjectsOfType<Cage>())
+        {
+            player.transform.position = cage.transform.position * (50f / 80f);
+            Host.Run(0.5f);
+            Assert.True(cage.bossEnemy.gameObject.activeSelf);
+            List<Bot> guards = BotManager.Instance.bots.FindAll(b => b.isGuardian && b.gameObject.activeSelf);
+            List<Vector3> posts = guards.ConvertAll(b => b.transform.position);
+            List<float> headings = guards.ConvertAll(b => b.transform.eulerAngles.y);
+            Host.Run(5f);
+            for (int i = 0; i < guards.Count; i++)
+            {
+                Assert.True(Vector3.Distance(posts[i], guards[i].transform.position) < 0.1f);
+                Assert.Equal(headings[i], guards[i].transform.eulerAngles.y, 1);
+            }
+        }
     }
 }
