@@ -105,6 +105,7 @@ public class Level
         Set(fireball, "fireballStartPosition", mouth);
         Set(fireball, "fireballDamage", 20f);
         Set(fireball, "button", canvas.Button("FireballButton"));
+        canvas.Find<Button>("FireballButton").gameObject.SetActive(false);
         fireball.refreshTime = 0.5f;
 
         EatAbility eat = Ability<EatAbility>(root);

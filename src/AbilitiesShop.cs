@@ -114,6 +114,22 @@ public class AbilitiesShop : MonoBehaviour {
         }
     }
 	
+    public void Buy(int index)
+    {
+        BuyableAbility ba = buyableAbilities[index];
+
+        // Bought once, only when Buy succeeds; the shop's deactivator comes off and the purchase
+        // is saved.
+        if (!ba.bought && LANRIDOR.GameManager.Instance.Buy(ba.price))
+        {
+            ba.bought = true;
+            ba.ability.RemoveDeactivator(this);
+            SavePlayerPrefs();
+        }
+
+        UpdateScreen();
+    }
+
 	// Update is called once per frame
 	void Update () {
         UpdateScreen();
@@ -139,6 +155,10 @@ public class AbilitiesShop : MonoBehaviour {
                 ua.priceText.text = ua.levelsPrices[ability.level].ToString();
                 
             }
+        }
+        foreach (BuyableAbility ba in buyableAbilities)
+        {
+            ba.priceText.text = ba.price.ToString();
         }
     }
 }

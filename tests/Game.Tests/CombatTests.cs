@@ -57,15 +57,28 @@ public class CombatTests : LevelTest
     }
 
     [Fact]
-    public void FireballAimsAtTheNearestVisibleEnemyAndHurtsIt()
+    public void FireballIsBoughtAimsAtTheNearestVisibleEnemyAndHurtsIt()
     {
-        PlayerPrefs.SetInt("Ability_FireballAbility_bought0", 1);
+        AbilitiesShop shop = Object.FindObjectOfType<AbilitiesShop>();
+        Assert.Equal("500", shop.buyableAbilities[0].priceText.text);
+        LANRIDOR.GameManager.Instance.AddMoney(499);
+        shop.Buy(0);
+        Assert.False(shop.buyableAbilities[0].bought);
+        Assert.False(Ability<FireballAbility>().gameObject.activeSelf);
+        LANRIDOR.GameManager.Instance.AddMoney(1);
+        shop.Buy(0);
+        Assert.Equal(0, LANRIDOR.GameManager.Instance.money);
+        Assert.True(Ability<FireballAbility>().gameObject.activeSelf);
+
         Load();
+        GameObject button = GameObject.Find("Canvas").transform.Find("FireballButton").gameObject;
+        Assert.False(button.activeSelf);
         Health behind = Spawn(Bot("Wolf"), new Vector3(0, 0, -6)).GetComponent<Animal>().GetAbility<Health>();
         GameObject ahead = Spawn(Bot("Stag"), new Vector3(0, 0, 12));
         ahead.GetComponent<Animal>().side = Animal.Side.Enemie;
         Host.Run(0.6f);
         Assert.True(Vector3.Distance(ahead.transform.position, GameObject.Find("FireballTarget").transform.position) < 1f);
+        Assert.True(button.activeSelf);
 
         Ability<FireballAbility>().Shoot();
         Assert.Equal(65f, Ability<Endurance>().Value, 0);
