@@ -66,6 +66,9 @@ public class AttackAbility : ActiveAbility
                     continue;
 
                 var health = enemieAnimal.GetAbility<Health>();
+                // A body is passed over like an ally.
+                if (health != null && health.Value == 0)
+                    continue;
                 if (health != null)
                 {
                     var died = health.ApplyDamage(damage, true);

@@ -59,14 +59,15 @@ public class Health : StatAbility {
         if (playerAbility)
         {
             // Each attack hit on the player has a 10% chance to kill one random ally, and the
-            // stored ally count drops by one, kept within 0 to 10.
+            // group's ally count drops by one, kept within 0 to 10, and is saved.
             if (getAllysAbility != null && isAttack && Random.value < .1f)
             {
                 AllyAbility ally = getAllysAbility.allies.RandomItem();
                 if (ally != null)
                 {
                     ally.GetAbility<Health>().ApplyDamage(9999, true);
-                    PlayerPrefs.SetInt("alliesCount", Mathf.Clamp(PlayerPrefs.GetInt("alliesCount") - 1, 0, 10));
+                    getAllysAbility.alliesCount = Mathf.Clamp(getAllysAbility.alliesCount - 1, 0, 10);
+                    PlayerPrefs.SetInt("alliesCount", getAllysAbility.alliesCount);
                 }
             }
 

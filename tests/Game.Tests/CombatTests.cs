@@ -9,6 +9,9 @@ public class CombatTests : LevelTest
         PlayerPrefs.SetInt("alliesCount", 1);
         Load();
         Health ally = Ability<GetAllysAbility>().allies[0].GetAbility<Health>();
+        // A body killed by another's hit re-enters the trigger; the press passes over it.
+        Spawn(Bot("Wolf"), new Vector3(1.2f, 0, -1.4f)).GetComponent<Animal>().GetAbility<Health>().ApplyDamage(9999, true);
+        Host.Run(0.1f);
         Health wolf = Spawn(Bot("Wolf"), new Vector3(0, 0, 2)).GetComponent<Animal>().GetAbility<Health>();
 
         AttackAbility attack = Ability<AttackAbility>();

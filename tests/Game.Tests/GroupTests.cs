@@ -26,6 +26,15 @@ public class GroupTests : LevelTest
         Assert.False(second.isAlly);
         Assert.Equal("Upgrade your group ability in shop to get more animals!", LANRIDOR.GameManager.Instance.infoText.text);
 
+        // Hits on the player until the 10% rule kills the ally: the count drops for good.
+        while (dragon.GetAbility<Health>().Value > 0)
+            Ability<Health>().ApplyDamage(1, true);
+        LANRIDOR.GameManager.Instance.AddMoney(200);
+        Object.FindObjectOfType<AbilitiesShop>().Upgrade(3);
+        getAllys.Act();
+        Assert.True(second.isAlly);
+        Assert.Equal(1, PlayerPrefs.GetInt("alliesCount"));
+
         Load();
         Assert.Single(Ability<GetAllysAbility>().allies);
         Assert.True(Ability<GetAllysAbility>().allies[0].isAlly);
