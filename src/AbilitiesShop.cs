@@ -45,8 +45,13 @@ public class AbilitiesShop : MonoBehaviour {
             ba.bought = (PlayerPrefs.GetInt("Ability_" + ba.ability.GetType().FullName + "_bought" + id) == 0) ? false : true;
             if (!ba.bought)
             {
-                // Abilities not yet bought stay off through the shop's deactivator.
+                // Abilities not yet bought stay off through the shop's deactivator; bought ones
+                // lose it, as the active skin may have changed since the last load.
                 ba.ability.AddDeactivator(this);
+            }
+            else
+            {
+                ba.ability.RemoveDeactivator(this);
             }
         }
         foreach (UpgradableAbility ua in upgradableAbilities)

@@ -30,7 +30,7 @@ public class ActiveAbility : Ability
 
 		// The cooldown overlay is only looked up for player abilities outside scene 0. Otherwise
 		// it stays null and UpdateState skips it.
-		if (Application.loadedLevel != 0 && playerAbility)
+		if (Application.loadedLevel != 0 && playerAbility && button)
 		{
 			buttonCoolDown = button.GetComponentInChildren<btnCd>(true);
 		}
@@ -49,7 +49,7 @@ public class ActiveAbility : Ability
 				button.interactable = true;
 			}
 
-			if (disableButtonOnDeactivate)
+			if (button && disableButtonOnDeactivate)
 			{
 				button.gameObject.SetActive(true);
 			}

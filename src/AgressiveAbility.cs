@@ -70,6 +70,7 @@ public class AgressiveAbility : PassiveAbility
                 // Targeting itself stops pathing.
                 pathFinder.target = animal.transform;
                 triggerCollider.itemCheckers.Remove(this);
+                otherAnimals.Clear();
             }
         }
 

@@ -48,9 +48,9 @@ public class AttackAbility : ActiveAbility
 
     public void Act()
     {
-        Animal enemieAnimal = null;
         foreach (var o in trigger.collidedObjects)
         {
+            Animal enemieAnimal = null;
             if (o != null)
                 enemieAnimal = o.GetComponent<Animal>();
 

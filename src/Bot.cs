@@ -110,7 +110,7 @@ public class Bot : Animal
             direction = transform.InverseTransformDirection(pathFindAbility.moveDirection);
         else
         {
-            direction = transform.TransformPoint(Player.Instance.gameObject.transform.position);
+            direction = transform.InverseTransformPoint(Player.Instance.gameObject.transform.position);
             direction = new Vector3(direction.x, direction.z, direction.y);
         }
 

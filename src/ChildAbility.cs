@@ -66,7 +66,7 @@ public class ChildAbility : PassiveAbility
         peacefulAbility.AddDeactivator(this);
         allyAbility.AddDeactivator(this);
 
-        if (home != null)
+        if (home != null && runTargetTransform == null)
         {
             // Act uses home and this target, so home must be set.
             runTargetTransform = new GameObject("childRunTarget").transform;
@@ -99,6 +99,8 @@ public class ChildAbility : PassiveAbility
 	protected override void OnDestroy ()
 	{
 		base.OnDestroy ();
+		if (runTargetTransform != null)
+			Destroy (runTargetTransform.gameObject);
 		// The count is lowered and saved only for a counted (allied) child destroyed while inactive
 		// with health exactly 0.
 		if (!gameObject.activeInHierarchy && healthAbility.Value == 0f && allyAbility.isAlly) {

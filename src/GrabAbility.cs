@@ -125,9 +125,9 @@ public class GrabAbility : ActiveAbility
         // mouth.
         if (foodInMouth == null || foodInMouth.transform.parent != mouth) {
 			attackAbility.RemoveDeactivator (this);
-		} else if (makeChildAbility != null && childs.Count > 0) {
+		} else if (playerAbility && makeChildAbility != null && childs.Count > 0) {
             buttonImage.sprite = feedSprite;
-        } else {
+        } else if (playerAbility) {
             buttonImage.sprite = releaseSprite;
         }
     }
@@ -146,10 +146,12 @@ public class GrabAbility : ActiveAbility
 			// activators.
 			if (food == null) 
 				food = item;
-			if (food.GetComponent<Animal>()) {
-				// Animals with a boss ability can't be grabbed.
-				if (!food.GetComponent<Animal> ().GetAbility<BossAbility> ())
+			if (item.GetComponent<Animal>()) {
+				// Animals with a boss ability can't be grabbed, nor be the grab target.
+				if (!item.GetComponent<Animal> ().GetAbility<BossAbility> ())
 					AddActivator (item);
+				else if (food == item)
+					food = null;
 			} else {
 				AddActivator(item);
 			}
@@ -160,8 +162,8 @@ public class GrabAbility : ActiveAbility
             if (animal != null)
             {
                 var childAbility = animal.GetAbility<ChildAbility>();
-                if (childAbility != null)
-                if (childAbility.gameObject.activeInHierarchy)
+                if (childAbility != null && childs != null)
+                if (childAbility.gameObject.activeInHierarchy && !childs.Contains(childAbility))
                 {
                         // Children in range switch the drop into a feeding.
                         childs.Add(childAbility);
@@ -180,7 +182,7 @@ public class GrabAbility : ActiveAbility
             if (animal != null)
             {
                 var childAbility = animal.GetAbility<ChildAbility>();
-                if (childAbility != null)
+                if (childAbility != null && childs != null)
                 {
                     childs.Remove(childAbility);
                 }
@@ -192,7 +194,7 @@ public class GrabAbility : ActiveAbility
             // Leaves the target unchanged while there is no food, or while the food's collider is
             // off because it is being carried.
             if (food == null) return;
-            if (food.GetComponentInChildren<Collider>() == null) return;
+            if (food.GetComponentInChildren<Collider>() == null || !food.GetComponentInChildren<Collider>().enabled) return;
 
             if (playerAbility) {
                 buttonImage.sprite = grabSprite;

@@ -165,5 +165,7 @@ public class Health : StatAbility {
             UIController.Instance.damageFader.color = fadeColor;
             yield return 0;
         }
+        fadeColor.a = 0;
+        UIController.Instance.damageFader.color = fadeColor;
     }
 }

@@ -97,7 +97,8 @@ public class MakeChildAbility : ActiveAbility
 
 			hearts = Instantiate(GamePrefabs.Instance.makeChildParticles, ally.animal.transform.position, Quaternion.identity) as GameObject;
 			// homeScript.female was just set to this same ally, so the same ally is passed on.
-			ally = homeScript.female;
+			if (homeScript != null)
+				ally = homeScript.female;
 
 			StartCoroutine(MakeChildCoroutine(ally));
 		}

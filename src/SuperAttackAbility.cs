@@ -49,7 +49,7 @@ public class SuperAttackAbility : ActiveAbility {
             {
                 GameObject o = inRange[i];
                 if (o == null) {
-                    return;
+                    continue;
                 }
 
                 Animal target = o.GetComponent<Animal>();

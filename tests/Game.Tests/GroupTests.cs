@@ -99,13 +99,17 @@ public class GroupTests : LevelTest
         Assert.Empty(Host.Errors);
     }
 
-    MakeChildAbility MakeChildren()
+    MakeChildAbility MakeChildren(int childsPerBirth, bool homeScript)
     {
         PlayerPrefs.SetInt("alliesCount", 1);
         Load();
+        if (!homeScript)
+            Object.Destroy(level.home.GetComponent<home>());
+        Host.Run(0.1f);
         player.transform.position = new Vector3(10, 0, 0);
         Host.Run(0.1f);
         MakeChildAbility makeChild = Ability<MakeChildAbility>();
+        makeChild.childsPerBirth = childsPerBirth;
         makeChild.Act();
         Host.Run(7f);
         return makeChild;
@@ -114,7 +118,7 @@ public class GroupTests : LevelTest
     [Fact]
     public void ChildrenAreBornGrowWhenFedTwiceAndAreRestored()
     {
-        MakeChildAbility makeChild = MakeChildren();
+        MakeChildAbility makeChild = MakeChildren(2, true);
         int born = Object.FindObjectsOfType<ChildAbility>().Length;
         Assert.InRange(born, 1, 2);
         Assert.Equal(0, PlayerPrefs.GetInt("alliesCount"));
@@ -136,6 +140,11 @@ public class GroupTests : LevelTest
         Assert.Empty(Object.FindObjectsOfType<ChildAbility>());
         Assert.Equal(born, PlayerPrefs.GetInt("grownChildsCount"));
 
+        // The mother and the children's triggers were destroyed in range; a super attack passes them.
+        Health wolf = Spawn(Bot("Wolf"), player.transform.position + new Vector3(0, 0, -2)).GetComponent<Animal>().GetAbility<Health>();
+        Ability<SuperAttackAbility>().Act();
+        Assert.Equal(15f, wolf.Value);
+
         Load();
         Assert.Equal(born, Object.FindObjectsOfType<AllyAbility>().Length);
     }
@@ -143,9 +152,11 @@ public class GroupTests : LevelTest
     [Fact]
     public void ChildrenStarveWhenTheirTimeRunsOut()
     {
-        MakeChildAbility makeChild = MakeChildren();
+        // At a home without its script, one child a birth by default.
+        MakeChildAbility makeChild = MakeChildren(1, false);
         MissionManager.Instance.progress = 1;
         ChildAbility[] children = Object.FindObjectsOfType<ChildAbility>();
+        Assert.Single(children);
         foreach (ChildAbility child in children)
             child.childsBirthTime -= 181f;
         Host.Run(0.2f);

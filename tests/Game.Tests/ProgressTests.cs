@@ -69,6 +69,21 @@ public class ProgressTests : LevelTest
 
         // Unbought abilities stay off.
         Assert.False(Ability<FireballAbility>().gameObject.activeSelf);
+
+        // Bought for one skin only: the shop shown again follows the active skin.
+        SkinsShop skins = Object.FindObjectOfType<SkinsShop>();
+        skins.SelectSkin(1);
+        shop.gameObject.SetActive(false);
+        shop.gameObject.SetActive(true);
+        shop.Buy(0);
+        skins.SelectSkin(0);
+        shop.gameObject.SetActive(false);
+        shop.gameObject.SetActive(true);
+        Assert.False(Ability<FireballAbility>().gameObject.activeSelf);
+        skins.SelectSkin(1);
+        shop.gameObject.SetActive(false);
+        shop.gameObject.SetActive(true);
+        Assert.True(Ability<FireballAbility>().gameObject.activeSelf);
     }
 
     [Fact]

@@ -64,6 +64,8 @@ public class SurvivalTests : LevelTest
         EatAbility eat = Ability<EatAbility>();
         Satiety satiety = Ability<Satiety>();
         Assert.True(eat.gameObject.activeSelf);
+        // A player ability may have no button.
+        eat.button = null;
 
         eat.AddDeactivator(level.home);
         satiety.AddDeactivator(level.home);
@@ -82,6 +84,8 @@ public class SurvivalTests : LevelTest
     [Fact]
     public void GrabCarriesAndDrops()
     {
+        // A boss's body, food-tagged and in range first, is no grab target.
+        Spawn(Bot("Rex"), new Vector3(0, 0, 2)).GetComponent<Animal>().GetAbility<Health>().ApplyDamage(10000f, true);
         GoTo(new Vector3(-12, 0, -10));
         GrabAbility grab = Ability<GrabAbility>();
 
