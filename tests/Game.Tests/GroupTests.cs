@@ -104,8 +104,10 @@ public class GroupTests : LevelTest
         PlayerPrefs.SetInt("alliesCount", 1);
         Load();
         if (!homeScript)
+        {
             Object.Destroy(level.home.GetComponent<home>());
-        Host.Run(0.1f);
+            Host.Run(0.1f);
+        }
         player.transform.position = new Vector3(10, 0, 0);
         Host.Run(0.1f);
         MakeChildAbility makeChild = Ability<MakeChildAbility>();
