@@ -92,10 +92,8 @@ public class AbilitiesShop : MonoBehaviour {
             if (ability.level < ua.levelsPrices.Length)
             {
 
-                int price = ability.level;
-
                 // The level is raised and saved only when Buy succeeds.
-                if (LANRIDOR.GameManager.Instance.Buy(ua.levelsPrices[price]))
+                if (LANRIDOR.GameManager.Instance.Buy(ua.levelsPrices[ability.level]))
                 {
                     ability.level++;
                     ability.UpdateLevel();

@@ -56,7 +56,7 @@ public class Bot : Animal
         if (GetAbility<AllyAbility>())
         {
             GameObject prefab = GamePrefabs.Instance.mapMark;
-            mapMark = Instantiate(prefab, transform.position, prefab.transform.rotation) as GameObject;
+            mapMark = Instantiate(prefab, transform.position, prefab.transform.rotation);
             mapMark.transform.parent = GameManager.Instance.mapMarksContainer;
             Renderer renderer = mapMark.GetComponentInChildren<Renderer>();
             // Reading renderer.material creates a per-instance copy, so the colour change affects
@@ -70,7 +70,7 @@ public class Bot : Animal
         else if (GetAbility<BossAbility>())
         {
             GameObject prefab = GamePrefabs.Instance.mapMark;
-            mapMark = Instantiate(prefab, transform.position, prefab.transform.rotation) as GameObject;
+            mapMark = Instantiate(prefab, transform.position, prefab.transform.rotation);
             mapMark.transform.parent = GameManager.Instance.mapMarksContainer;
             Renderer renderer = mapMark.GetComponentInChildren<Renderer>();
             Material material = renderer.material;

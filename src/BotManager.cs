@@ -84,7 +84,7 @@ public class BotManager : MonoBehaviour
 
             for (int j = 0; j < count; j++)
             {
-                currentBot = Instantiate(GamePrefabs.Instance.bots.RandomItem(), obeliskPoints[i].position, obeliskPoints[i].rotation) as GameObject;
+                currentBot = Instantiate(GamePrefabs.Instance.bots.RandomItem(), obeliskPoints[i].position, obeliskPoints[i].rotation);
                 currentBot.transform.parent = botContainer;
 
                 currentBot.transform.position = obeliskPoints[i].position + new Vector3(UnityEngine.Random.Range(2.0f, 5.0f) * RandomSign(),
@@ -117,8 +117,8 @@ public class BotManager : MonoBehaviour
 
             pointsWithCage.Add(holder);
 
-            GameObject cageInstance = Instantiate(GamePrefabs.Instance.cage.RandomItem(), holder.position, Quaternion.Euler(270.0f, 0, 0)) as GameObject;
-            currentBot = Instantiate(GamePrefabs.Instance.allys.RandomItem(), holder.position, holder.rotation) as GameObject;
+            GameObject cageInstance = Instantiate(GamePrefabs.Instance.cage.RandomItem(), holder.position, Quaternion.Euler(270.0f, 0, 0));
+            currentBot = Instantiate(GamePrefabs.Instance.allys.RandomItem(), holder.position, holder.rotation);
 
             // The bound is drawn again on every pass, so the guard count is not fixed at 2 or 3
             // and can come out as 1, 2 or 3.
@@ -126,12 +126,12 @@ public class BotManager : MonoBehaviour
             {
                 Vector3 nextPoint = holder.position + GetRandomNearPoint();
 
-                GameObject dino = Instantiate(GamePrefabs.Instance.dinos.RandomItem(), nextPoint, holder.rotation) as GameObject;
+                GameObject dino = Instantiate(GamePrefabs.Instance.dinos.RandomItem(), nextPoint, holder.rotation);
                 dino.GetComponent<Bot>().isGuardian = true;
                 dino.transform.parent = botContainer;
             }
 
-            GameObject boss = Instantiate(GamePrefabs.Instance.dinos.RandomItem(), holder.position + GetRandomNearPoint(), holder.rotation) as GameObject;
+            GameObject boss = Instantiate(GamePrefabs.Instance.dinos.RandomItem(), holder.position + GetRandomNearPoint(), holder.rotation);
             boss.GetComponent<Bot>().isGuardian = true;
             boss.transform.parent = botContainer;
 
@@ -173,7 +173,7 @@ public class BotManager : MonoBehaviour
     {
         for (int i = 0; i < maxBots - bots.Count; i++)
         {
-            GameObject currentBot = Instantiate(GamePrefabs.Instance.bots.RandomItem(), wayPoints.RandomItem().position, Quaternion.identity) as GameObject;
+            GameObject currentBot = Instantiate(GamePrefabs.Instance.bots.RandomItem(), wayPoints.RandomItem().position, Quaternion.identity);
             currentBot.transform.parent = botContainer;
         }
     }

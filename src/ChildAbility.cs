@@ -140,7 +140,7 @@ public class ChildAbility : PassiveAbility
 
     public void GrowUpShow(GameObject growParticles)
     {
-       var gUI = Instantiate(growParticles, animal.transform.position, Quaternion.identity) as GameObject;
+       var gUI = Instantiate(growParticles, animal.transform.position, Quaternion.identity);
 		
 		Destroy (gUI, 3f);
     }

@@ -67,7 +67,7 @@ public class CustomizeAbillity : Ability
                         // In instantiate mode startModel is replaced in place with the same pose,
                         // parent and local scale, so the material step below colours the new
                         // model.
-                        GameObject obj = Instantiate(customizable[selected].model, startModel.transform.position, startModel.transform.rotation) as GameObject;
+                        GameObject obj = Instantiate(customizable[selected].model, startModel.transform.position, startModel.transform.rotation);
                         obj.transform.parent = startModel.transform.parent;
                         obj.transform.localScale = startModel.transform.localScale;
 

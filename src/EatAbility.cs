@@ -120,8 +120,7 @@ public class EatAbility : ActiveAbility
             {
                 food.transform.parent = null;
                 food.transform.position = Vector3.down * -999999;
-                FoodRespawner f = food.GetComponent<FoodRespawner>();
-                f.beEaten();
+                food.GetComponent<FoodRespawner>().beEaten();
             }
 
             if (health != null)

@@ -16,7 +16,7 @@ public class FoodRespawner : MonoBehaviour {
 	private Transform myParent;
 	private Rigidbody rb;
 
-	private float timeToRespawn = 15f;
+	private float timeToRespawn = RespawnTime;
 	private PlayerTriggerCollider trigger;
 
 	// Use this for initialization

@@ -52,7 +52,7 @@ public class GetAllysAbility : ActiveAbility
         var childrenCount = PlayerPrefs.GetInt("childsCount");
         for (int i = childrenCount; i < alliesCount; i++)
         {
-            var newAlly = Instantiate(GamePrefabs.Instance.allys.RandomItem(), animal.transform.position, animal.transform.rotation) as GameObject;
+            var newAlly = Instantiate(GamePrefabs.Instance.allys.RandomItem(), animal.transform.position, animal.transform.rotation);
             var nAnimal = newAlly.GetComponent<Animal>();
             var nally = nAnimal.GetAbility<AllyAbility>();
             // Start has not run yet on a freshly spawned ally, so it is forced before SetAlly

@@ -137,7 +137,7 @@ public class Health : StatAbility {
         }
        
         Transform t = this.animal.transform.Find("questMark");
-        if ((bool)t) Destroy(t.gameObject);
+        if (t) Destroy(t.gameObject);
         // A body inside the player's trigger collider exits and enters again, so it is taken in
         // again with its new tag and layer.
         if (ptc.collidedObjects.Contains(animalCollider.gameObject))

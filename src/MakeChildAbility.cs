@@ -95,7 +95,7 @@ public class MakeChildAbility : ActiveAbility
 			ally.animal.transform.position = home.position;
 			ally.animal.GetAbility<MoveAbility>().AddDeactivator(this);
 
-			hearts = Instantiate(GamePrefabs.Instance.makeChildParticles, ally.animal.transform.position, Quaternion.identity) as GameObject;
+			hearts = Instantiate(GamePrefabs.Instance.makeChildParticles, ally.animal.transform.position, Quaternion.identity);
 			// homeScript.female was just set to this same ally, so the same ally is passed on.
 			if (homeScript != null)
 				ally = homeScript.female;
@@ -271,7 +271,6 @@ public class MakeChildAbility : ActiveAbility
 	public void RemoveGrownChild(ChildAbility grownChild)
 	{
 		var grownLength = PlayerPrefs.GetInt("grownChildsCount");
-		var newGrownChild = new GrownChild(grownChild, grownChild.animal.transform.position);
 
 
 		for (int i = 0; i < grownChilds.Count; i++)
@@ -301,7 +300,7 @@ public class MakeChildAbility : ActiveAbility
 	/// </summary>
 	ChildAbility MakeChild(AllyAbility female)
 	{
-		var childGO = Instantiate(GamePrefabs.Instance.childBot, animal.transform.position + 0.1f * Vector3.up, Quaternion.identity) as GameObject;
+		var childGO = Instantiate(GamePrefabs.Instance.childBot, animal.transform.position + 0.1f * Vector3.up, Quaternion.identity);
 
 		var childAnimal = childGO.GetComponent<Animal>();
 
