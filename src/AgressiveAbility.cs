@@ -44,8 +44,8 @@ public class AgressiveAbility : PassiveAbility
         base.Act();
         if (!activated)
         {
-            var ptpsqrMag = (animal.transform.position - player.position).sqrMagnitude;
-            if (ptpsqrMag < agressiveRadiusSquared)
+            var sqrDistanceToPlayer = (animal.transform.position - player.position).sqrMagnitude;
+            if (sqrDistanceToPlayer < agressiveRadiusSquared)
             {
                 activated = true;
                 agressiveStartPos = animal.transform.position;
@@ -60,8 +60,8 @@ public class AgressiveAbility : PassiveAbility
         {
             // Measured from the chase start point, so the bot drops the chase when the player
             // leaves that area, wherever the bot is.
-            var spToPtpsqrMag = (agressiveStartPos - player.position).sqrMagnitude;
-            if (spToPtpsqrMag > letItGoRadiusSquared)
+            var sqrStartToPlayer = (agressiveStartPos - player.position).sqrMagnitude;
+            if (sqrStartToPlayer > letItGoRadiusSquared)
             {
                 activated = false;
 

@@ -61,7 +61,7 @@ public class AllyAbility : PassiveAbility
 		} else { 
 			// stay with ally or go back to it if enemy is too far
 
-			var thisAllyToMe = false;
+			var allyIsNear = false;
 
 			// The sphere is swept straight up by one radius, covering the space around and above
 			// the animal.
@@ -78,13 +78,13 @@ public class AllyAbility : PassiveAbility
                     }
 					// ally is near
 					else if (foundAnimal == ally)
-						thisAllyToMe = true;
+						allyIsNear = true;
 				}
 			}
 
 			// A chosen aggressive target is replaced by the ally whenever the ally is not within
 			// the sphere.
-			if (!thisAllyToMe)
+			if (!allyIsNear)
 				pathFindAbility.target = ally.transform;
 			
 		}

@@ -12,14 +12,14 @@ public class Bot : Animal
     public bool mustLookOnTarget;
     private Health health;
     public bool isGuardian;
-    private CapsuleCollider CC;
+    private CapsuleCollider capsuleCollider;
     private Rigidbody rb;
     public bool notHide = false;
 
     // Use this for initialization
     void Start()
     {
-        CC = GetComponent<CapsuleCollider>();
+        capsuleCollider = GetComponent<CapsuleCollider>();
         rb = GetComponent<Rigidbody>();
         moveAbility = GetAbility<MoveAbility>();
         flyAbility = GetAbility<FlyAbility>();
@@ -146,8 +146,8 @@ public class Bot : Animal
             // A dead bot touching ground becomes solid and frozen so the body rests in place.
             if (health && health.Value <= 0)
             {
-                if (CC)
-                    CC.isTrigger = false;
+                if (capsuleCollider)
+                    capsuleCollider.isTrigger = false;
 
                 if (rb)
                     rb.constraints = RigidbodyConstraints.FreezeAll;

@@ -13,12 +13,12 @@ public class Cage : MonoBehaviour
 	private bool check;
 
 	private Health playerHealth;
-    private MeshCollider MC;
+    private MeshCollider meshCollider;
     private PlayerTriggerCollider playersTrigger;
     private void Start()
     {
         playerHealth = Player.Instance.GetAbility<Health>();
-        MC = GetComponent<MeshCollider>();
+        meshCollider = GetComponent<MeshCollider>();
         playersTrigger = Player.Instance.ptc;
         progress = UIController.Instance.progressBar;
     }
@@ -43,7 +43,7 @@ public class Cage : MonoBehaviour
 		if (bossEnemy.GetAbility<Health> ().Value <= 0 || timeToOpen <= 0) {
 			// Tells the player trigger the collider left first, so it does not keep a destroyed
 			// collider.
-			playersTrigger.OnTriggerExit (MC);
+			playersTrigger.OnTriggerExit (meshCollider);
 			Destroy (gameObject);
 		}
     }

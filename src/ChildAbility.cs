@@ -140,9 +140,9 @@ public class ChildAbility : PassiveAbility
 
     public void GrowUpShow(GameObject growParticles)
     {
-       var gUI = Instantiate(growParticles, animal.transform.position, Quaternion.identity);
+       var particles = Instantiate(growParticles, animal.transform.position, Quaternion.identity);
 		
-		Destroy (gUI, 3f);
+		Destroy (particles, 3f);
     }
 
     void FixedUpdate()

@@ -85,8 +85,8 @@ public class CustomizeAbillity : Ability
                 }
                 else
                 {
-                    Renderer[] renderer = startModel.GetComponentsInChildren<Renderer>();
-                    foreach (Renderer r in renderer)
+                    Renderer[] renderers = startModel.GetComponentsInChildren<Renderer>();
+                    foreach (Renderer r in renderers)
                     {
                         r.materials = customizable[selected].materials;
                     }

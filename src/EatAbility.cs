@@ -81,30 +81,30 @@ public class EatAbility : ActiveAbility
             MoneyInfo.Instance.PostInfo(animal.money.ToString());
         }
 
-        float c = 0;
-        float s = 0;
+        float healthGain = 0;
+        float satietyGain = 0;
 
         if (food != null)
         {
-            // Only the player gains health (c) and satiety (s); bots still use up the food. The
+            // Only the player gains health and satiety; bots still use up the food. The
             // checks run in order, so a later matching tag would overwrite earlier values.
             if (playerAbility)
             {
                 if (food.CompareTag("specialFood"))
                 {
-                    c = 25; s = 25;
+                    healthGain = 25; satietyGain = 25;
                 }
                 if (food.CompareTag("food"))
                 {
-                    c = 10; s = 0;
+                    healthGain = 10; satietyGain = 0;
                 }
                 if (food.CompareTag("food2"))
                 {
-                    c = 20; s = 0;
+                    healthGain = 20; satietyGain = 0;
                 }
                 if (food.CompareTag("water"))
                 {
-                    c = 2; s = 2;
+                    healthGain = 2; satietyGain = 2;
                 }
             }
 
@@ -124,11 +124,11 @@ public class EatAbility : ActiveAbility
             }
 
             if (health != null)
-                health.Value += c;
+                health.Value += healthGain;
 
             if (satiety != null)
             {
-                satiety.Value += s;
+                satiety.Value += satietyGain;
                 int randPoints = Random.Range(10, 25);
             }
         

@@ -5,7 +5,7 @@ public class Experience : StatAbility
 {
 	[Header("Experience")]
 	public Text levelText;
-	AudioSource getLevel;
+	AudioSource levelUpSound;
 
 	protected override void Start()
 	{
@@ -32,9 +32,9 @@ public class Experience : StatAbility
 			NextLevel();
 
 
-			if (!playerAbility && getLevel != null)
+			if (!playerAbility && levelUpSound != null)
 			{
-				getLevel.Play();
+				levelUpSound.Play();
 			}
 
 

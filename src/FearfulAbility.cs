@@ -4,7 +4,7 @@ public class FearfulAbility : PassiveAbility
 {
 	public float standPossibility = 0.5f;
 
-	private float agressiveRadiusSquared;
+	private float fearfulRadiusSquared;
 	public float feafulRadius = 30;
 
 	PathFindAbility pathFinder;
@@ -19,7 +19,7 @@ public class FearfulAbility : PassiveAbility
 		pathFinder = this.GetAbility<PathFindAbility>();
 		health = this.GetAbility<Health>();
 
-		agressiveRadiusSquared = feafulRadius * feafulRadius;
+		fearfulRadiusSquared = feafulRadius * feafulRadius;
 	}
 
 	public override void Act()

@@ -104,7 +104,7 @@ public class FireballAbility : PassiveAbility
 
     Transform GetNearestBot()
     {
-        Transform bt = null;
+        Transform nearestBot = null;
 
         if (botManager.bots.Count > 0)
         {
@@ -116,13 +116,13 @@ public class FireballAbility : PassiveAbility
                 if (bot.side == Animal.Side.Enemie)
                     if (bot.GetAbility<Health>().Value > 0)
                     {
-                        Vector3 angle = animal.transform.position - bot.transform.position;
-                        float dist = angle.sqrMagnitude;
+                        Vector3 botToAnimal = animal.transform.position - bot.transform.position;
+                        float dist = botToAnimal.sqrMagnitude;
 
                         if (dist < nearestDist)
                         {
-                            Quaternion lookAtRotation = Quaternion.LookRotation(angle, Vector3.up);
-                            // angle points from the bot to this animal, so facing the bot gives a
+                            Quaternion lookAtRotation = Quaternion.LookRotation(botToAnimal, Vector3.up);
+                            // botToAnimal points from the bot to this animal, so facing the bot gives a
                             // difference near 180. The window keeps ±40°. Adding 720 keeps the
                             // value positive before the modulo. Example: yaw 10 and look yaw 190
                             // give (10-190+720)%360 = 180.
@@ -131,18 +131,18 @@ public class FireballAbility : PassiveAbility
                             {
                                 //enemy is visible
                                 nearestDist = dist;
-                                bt = bot.transform;
+                                nearestBot = bot.transform;
                             }
                         }
                     }
             }
         }
 
-        if (bt != null)
+        if (nearestBot != null)
         {
-            Debug.DrawLine(animal.transform.position, bt.transform.position, Color.red, 1);
+            Debug.DrawLine(animal.transform.position, nearestBot.transform.position, Color.red, 1);
         }
 
-        return bt;
+        return nearestBot;
     }
 }

@@ -22,7 +22,7 @@ public class FlyAbility : ActiveAbility
 
     private Endurance endurance;
 
-    AudioSource liftUp;
+    AudioSource liftUpSound;
     float checkGround;
 
     public float jumpHeight = 5;
@@ -36,7 +36,7 @@ public class FlyAbility : ActiveAbility
         // The lift-up sound is looked up only outside scene 0, the menu.
         if (Application.loadedLevel != 0)
         {
-            liftUp = GameObject.Find("griffin_fly_liftup").GetComponent<AudioSource>();
+            liftUpSound = GameObject.Find("griffin_fly_liftup").GetComponent<AudioSource>();
         }
 
         endurance = GetAbility<Endurance>();
@@ -73,7 +73,7 @@ public class FlyAbility : ActiveAbility
 
         Fly();
 
-        liftUp.Play();
+        liftUpSound.Play();
     }
 
 	protected override void Update(){

@@ -9,8 +9,8 @@ public class FoodRespawner : MonoBehaviour {
 
 	private const float RespawnTime = 15f;
 	private bool needResp;
-	private SphereCollider CC;
-	private MeshRenderer MR;
+	private SphereCollider sphereCollider;
+	private MeshRenderer meshRenderer;
 	private Vector3 initPosition;
 	private Quaternion initRotation;
 	private Transform myParent;
@@ -25,8 +25,8 @@ public class FoodRespawner : MonoBehaviour {
 		trigger = Player.Instance.ptc;
 
 		rb = GetComponent<Rigidbody>();
-		CC = GetComponent<SphereCollider>();
-		MR = GetComponent<MeshRenderer>();
+		sphereCollider = GetComponent<SphereCollider>();
+		meshRenderer = GetComponent<MeshRenderer>();
 		myParent = transform.parent;
 		initPosition = transform.position;
 		initRotation = transform.rotation;
@@ -36,22 +36,22 @@ public class FoodRespawner : MonoBehaviour {
 		// Restores the parent and pose in case the food was carried away.
 		transform.parent = myParent;
 		// Done before disabling the collider, since a disabled collider raises no exit event.
-		trigger.OnTriggerExit(CC);
+		trigger.OnTriggerExit(sphereCollider);
 		transform.position = initPosition;
 		transform.rotation = initRotation;
-		CC.enabled = false;
-		MR.enabled = false;
+		sphereCollider.enabled = false;
+		meshRenderer.enabled = false;
 		needResp = true;
 	}
 
 	IEnumerator stopColide(){
 		yield return new WaitForSeconds(0.1f);
-		CC.enabled = false;
+		sphereCollider.enabled = false;
 	}
 
-	private void beUnEanten(){
-		CC.enabled = true;
-		MR.enabled = true;
+	private void beUnEaten(){
+		sphereCollider.enabled = true;
+		meshRenderer.enabled = true;
 		needResp = false;
 		// Resets the countdown for the next time it is eaten.
 		timeToRespawn = RespawnTime;
@@ -62,7 +62,7 @@ public class FoodRespawner : MonoBehaviour {
 		if (needResp) {
 			timeToRespawn -= Time.deltaTime;					// вычисляем время до респаунга
 			if (timeToRespawn <= 0) {
-				beUnEanten();
+				beUnEaten();
 			}
 		}
 	}

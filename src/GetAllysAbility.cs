@@ -40,11 +40,11 @@ public class GetAllysAbility : ActiveAbility
             ChildAbility[] childs = GameObject.FindObjectsOfType<ChildAbility>();
             foreach(ChildAbility child in childs)
             {
-                var child_ally = child.GetAbility<AllyAbility>();
-                if (child_ally != null)
+                var childAlly = child.GetAbility<AllyAbility>();
+                if (childAlly != null)
                 {
-                    child_ally.SetAlly(animal);
-                    allies.Add(child_ally);
+                    childAlly.SetAlly(animal);
+                    allies.Add(childAlly);
                 }
             }
         }
@@ -53,13 +53,13 @@ public class GetAllysAbility : ActiveAbility
         for (int i = childrenCount; i < alliesCount; i++)
         {
             var newAlly = Instantiate(GamePrefabs.Instance.allys.RandomItem(), animal.transform.position, animal.transform.rotation);
-            var nAnimal = newAlly.GetComponent<Animal>();
-            var nally = nAnimal.GetAbility<AllyAbility>();
+            var newAnimal = newAlly.GetComponent<Animal>();
+            var newAllyAbility = newAnimal.GetAbility<AllyAbility>();
             // Start has not run yet on a freshly spawned ally, so it is forced before SetAlly
             // needs it set up.
-            nally.ForceStart();
-            nally.SetAlly(animal);
-            allies.Add(nally);
+            newAllyAbility.ForceStart();
+            newAllyAbility.SetAlly(animal);
+            allies.Add(newAllyAbility);
         }
     }
 

@@ -5,8 +5,8 @@ using UnityEngine.UI;
 public class Health : StatAbility {
     private Coroutine damageFadeCoroutine;
     private GetAllysAbility getAllysAbility;
-    private AudioSource getHit;
-    private AudioSource died;
+    private AudioSource hitSound;
+    private AudioSource deathSound;
     public float lastDamage;
     private PlayerTriggerCollider ptc;
     private CapsuleCollider animalCollider;
@@ -21,8 +21,8 @@ public class Health : StatAbility {
         {
             if (playerAbility == false)
             {
-                getHit = GameObject.Find("botGethit").GetComponent<AudioSource>();
-                died = GameObject.Find("botdead").GetComponent<AudioSource>();
+                hitSound = GameObject.Find("botGethit").GetComponent<AudioSource>();
+                deathSound = GameObject.Find("botdead").GetComponent<AudioSource>();
             }
         }
     }
@@ -49,7 +49,7 @@ public class Health : StatAbility {
         if (Value == 0) return false;
         if (playerAbility == false)
         {
-            getHit.Play();
+            hitSound.Play();
         } else {
             GetComponent<AdsDamageCounter>().Act();
         }
@@ -111,7 +111,7 @@ public class Health : StatAbility {
         animal.animator.SetTrigger("die");
         if (playerAbility == false)
         {
-            died.Play();
+            deathSound.Play();
             Player.Instance.GetAbility<GetAllysAbility>().UncheckEnemyItem(animal.gameObject);
         }
 
