@@ -35,7 +35,7 @@ public abstract class LevelTest
 
     protected static GameObject Spawn(GameObject prefab, Vector3 position)
     {
-        GameObject go = Object.Instantiate(prefab, position, Quaternion.identity) as GameObject;
+        GameObject go = Object.Instantiate(prefab, position, Quaternion.identity);
         Host.Run(0.1f);
         return go;
     }
